@@ -1,0 +1,4 @@
+namespace Celeste.Mod.YuriHelper;
+
+public class YuriHelperModuleSession : EverestModuleSession {
+}
