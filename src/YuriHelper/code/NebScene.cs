@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Celeste;
-using MonoMod.Utils;
 using Monocle;
 using Microsoft.Xna.Framework;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using System.Collections;
 using Celeste;
-using MonoMod.Utils;
 using Monocle;
 using Microsoft.Xna.Framework;
 using System.Collections.Generic;
