@@ -40,7 +40,7 @@ namespace Celeste.Mod.YuriHelper
         }
         public IEnumerator Cutscene(Level level)
         {
-            base.Scene.Add(portrait = new FakePortrait {  });
+            base.Scene.Add(portrait = new FakePortrait());
             yield return 1f;
             portrait.Visible = true;
             yield return Textbox.Say("welvitia_balcony_hello1", new Func<IEnumerator>[]
@@ -62,8 +62,7 @@ namespace Celeste.Mod.YuriHelper
                 "CH6_THEO_ASK_ozmaneb_hotstove"
             });
             portrait.Visible = true;
-            int num = ChoicePrompt.Choice;
-            switch (num)
+            switch (ChoicePrompt.Choice)
             {
                 case 0:
                     yield return Textbox.Say("CH6_THEO_SAY_ozmaneb_bigtruck", new Func<IEnumerator>[]
@@ -172,7 +171,7 @@ namespace Celeste.Mod.YuriHelper
 
         private IEnumerator Wait6()
         {
-            yield return (6f);
+            yield return 6f;
         }
 
         private IEnumerator Param25()
