@@ -36,11 +36,11 @@ namespace Celeste.Mod.YuriHelper
             player.Visible = true;
             portrait.Visible = false;
             level.CanRetry = true;
-            base.Scene.Remove(portrait);
+            Scene.Remove(portrait);
         }
         public IEnumerator Cutscene(Level level)
         {
-            base.Scene.Add(portrait = new FakePortrait());
+            Scene.Add(portrait = new FakePortrait());
             yield return 1f;
             portrait.Visible = true;
             yield return Textbox.Say("welvitia_balcony_hello1", new Func<IEnumerator>[]
@@ -114,8 +114,7 @@ namespace Celeste.Mod.YuriHelper
             yield return Textbox.Say("welvitia_balcony_keepgoing");
             portrait.Visible = false;
             level.Session.SetFlag("welvitia_neb_teleport", true);
-            base.EndCutscene(level, true);
-            yield break;
+            EndCutscene(level);
         }
         private IEnumerator NoTangerineSound()
         {
@@ -124,7 +123,6 @@ namespace Celeste.Mod.YuriHelper
             Audio.Play("event:/welvitia/balcony/no");
             yield return 1f;
             portrait.Visible = true;
-            yield break;
         }
 
         private IEnumerator TangerinePort()

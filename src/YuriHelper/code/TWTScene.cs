@@ -135,8 +135,7 @@ namespace Celeste.Mod.YuriHelper
                 "welvitia_twt_yes"
             });
             yield return Textbox.Say("welvitia_twt_hello13");
-            base.EndCutscene(level, true);
-            yield break;
+            EndCutscene(level);
         }
 
         public override void OnEnd(Level level)
