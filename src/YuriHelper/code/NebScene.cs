@@ -3,7 +3,6 @@ using System.Collections;
 using Celeste;
 using Monocle;
 using Microsoft.Xna.Framework;
-using System.Collections.Generic;
 using Celeste.Mod.Entities;
 using Celeste.Mod.LuaCutscenes;
 
